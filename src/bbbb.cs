@@ -1,0 +1,10 @@
+/// <summary>
+/// Empty class with only an empty constructor.
+/// </summary>
+class bbbb
+{
+    public bbbb()
+    {
+        
+    }
+}
