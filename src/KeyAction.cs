@@ -96,6 +96,7 @@ class KeyAction
             MessageLog.mMark_Y = 393;
             Battle.mMessageLog.mMark_EnemyChoice_Y = 393;
             MessageLog.mAttack = true;
+            MessageLog.mSkill = false;
             MessageLog.mMark_EnemyChoice = "▶";
         }
         // スキル選択の時
