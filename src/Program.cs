@@ -118,6 +118,7 @@ class Program : Form
             // values.
             mTitle.KeyDown(e.KeyCode);
             Map.HP = Player_MHP;
+            StatusBar.Update(Map.HP);
             Battle.mPlayer.mHP = Player_MHP;
             Battle.mPlayer.mMP = Battle.mPlayer.mMMP;
         }

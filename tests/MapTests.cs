@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -21,6 +22,7 @@ public class MapTests
     {
         Program p = Game.Start();
         Map.HP = 30;
+        StatusBar.Update(30);
         Battle.mPlayer.mHP = 30;
         Battle.mPlayer.mMP = 0;
 
@@ -29,6 +31,7 @@ public class MapTests
         Assert.True(Program.MapScene);
         Assert.False(Program.TitleScene);
         Assert.Equal(100, Map.HP);
+        Assert.Equal(100, typeof(StatusBar).GetField("HP", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         Assert.Equal(100, Battle.mPlayer.mHP);
         Assert.Equal(100, Battle.mPlayer.mMP);
     }
