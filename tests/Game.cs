@@ -56,10 +56,7 @@ static class Game
     public static Program InBattle(int hp = 100)
     {
         Program p = OnMap();
-        Map.MapIdx = 1;
-        MapImage.Map_y = 10;
-        Map.CharaX = 20;
-        Map.CharaY = 17;
+        ToDungeon(20);
         Map.HP = hp;
         for (int i = 0; i < 2000 && !MapTimer.Battle_Flag; i++)
         {
@@ -67,6 +64,18 @@ static class Game
         }
         TickUntil(p, () => Program.BattleScene);
         return p;
+    }
+
+    /// <summary>
+    /// Puts the character on the dungeon's row 27, the view at the bottom of the dungeon. Poison
+    /// lies at x 22.
+    /// </summary>
+    public static void ToDungeon(int x)
+    {
+        Map.MapIdx = 1;
+        MapImage.Map_y = 10;
+        Map.CharaX = x;
+        Map.CharaY = 17;
     }
 
     public static void Key(Program p, params Keys[] keys)

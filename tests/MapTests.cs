@@ -102,10 +102,7 @@ public class MapTests
         Game.Key(p, Keys.Left);
         Assert.Equal(100, Map.HP);
 
-        Map.MapIdx = 1;
-        MapImage.Map_y = 10;
-        Map.CharaX = 21;
-        Map.CharaY = 17;
+        Game.ToDungeon(21);
         Game.Key(p, Keys.Right);
         Assert.Equal(80, Map.HP);
     }
@@ -115,10 +112,7 @@ public class MapTests
     {
         Program p = Game.OnMap();
         Map.HP = 20;
-        Map.MapIdx = 1;
-        MapImage.Map_y = 10;
-        Map.CharaX = 21;
-        Map.CharaY = 17;
+        Game.ToDungeon(21);
         Game.Key(p, Keys.Right);
         Assert.Equal(0, Map.HP);
 
