@@ -295,6 +295,9 @@ class TimerProgram
 			MessageLog.mMark_Y = 393;
 
 			Battle.EndTurn = false;//ターンが終わったかどうか
+			// A fatal hit ends the turn mid-lunge; the next battle starts on the player's turn.
+			Battle.PlayerTurn = true;
+			mAttackAnimeEnemy = false;
 
 			Program.BattleScene = false;//BattleSceneを戻す
 			mReturnTitle = false;//mReturnTitleを戻す

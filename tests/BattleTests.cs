@@ -165,6 +165,20 @@ public class BattleTests
         Assert.True(damage == 0 || (damage >= e.mAtk - 2 && damage <= e.mAtk + 4), "damage " + damage);
         Assert.Equal(Battle.mPlayer.mHP, BarHP(0));
         Assert.Equal(x, e.X);
+
+        // a fatal hit, then a new game: the next battle starts on the player's turn, enemy 0 in place
+        Battle.mPlayer.mHP = 1;
+        for (int i = 0; i < 20 && !Result.Lose; i++)
+        {
+            Game.Key(p, Keys.Down, Keys.Down, Keys.Return);
+            Game.TickUntil(p, () => Battle.PlayerTurn || Result.Lose);
+        }
+        Game.TickUntil(p, () => Program.TitleScene);
+        Game.Key(p, Keys.A);
+        Game.Encounter(p);
+        Game.Tick(p, 3);
+        Assert.True(Battle.PlayerTurn);
+        Assert.Equal(new[] { Battle.mEnemy.Length == 1 ? 615 : 465, 65 }, new[] { Battle.mEnemy[0].X, Battle.mEnemy[0].Y });
     }
 
     [Fact]

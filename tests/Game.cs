@@ -50,20 +50,25 @@ static class Game
         return p;
     }
 
-    /// <summary>
-    /// Walks back and forth on open dungeon floor until an encounter, then ticks into the battle.
-    /// </summary>
     public static Program InBattle(int hp = 100)
     {
         Program p = OnMap();
-        ToDungeon(20);
         Map.HP = hp;
+        Encounter(p);
+        return p;
+    }
+
+    /// <summary>
+    /// Walks back and forth on open dungeon floor until an encounter, then ticks into the battle.
+    /// </summary>
+    public static void Encounter(Program p)
+    {
+        ToDungeon(20);
         for (int i = 0; i < 2000 && !MapTimer.Battle_Flag; i++)
         {
             Key(p, i % 2 == 0 ? Keys.Left : Keys.Right);
         }
         TickUntil(p, () => Program.BattleScene);
-        return p;
     }
 
     /// <summary>
