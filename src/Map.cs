@@ -166,11 +166,9 @@ class Map
                 // row.
                 MapImage.Map_y = MapResource.Map_HEIGHT[MapIdx] - HEIGHT / TileSize + 1;
             }
-
-
-            // The spring and poison checks use the post-transition MapIdx with the old
-            // coordinates.
-            if(MapResource.ObjeMap[MapIdx][mMY + MapImage.Map_y, mMX + MapImage.Map_x] == 7)//元気の泉ならば
+            // An area change skips the spring and poison checks, whose old coordinates would read
+            // an unrelated tile of the new area.
+            else if(MapResource.ObjeMap[MapIdx][mMY + MapImage.Map_y, mMX + MapImage.Map_x] == 7)//元気の泉ならば
             {
                 HP = MHP;
                 StatusBar.Update(HP);
@@ -260,6 +258,7 @@ class MapImage : IDraw
         {
             Map_BM[i] = map_bm.Clone(new Rectangle(TileSize * i, TileSize * bm_idx, TileSize, TileSize), map_bm.PixelFormat);
         }
+        map_bm.Dispose();
     }
 
     public void draw(Graphics g)//グラフィックを表示させるメソッド
@@ -309,6 +308,7 @@ class MapChara : IDraw
 
         Chara_BM = new Bitmap[1];
         Chara_BM[0] = img.Clone(new Rectangle(0, 0, TileSize, TileSize), img.PixelFormat);
+        img.Dispose();
     }
 
     public void draw(Graphics g)//グラフィックを表示させるメソッド

@@ -20,6 +20,8 @@ class MediaMP
     }
     public void PlayMP()
     {
+        // Plain play takes off the looping handler that RoopPlayMP may have set.
+        m.MediaEnded -= k;
         // Volume and source are set again on every play, so the same player can be restarted.
         m.Volume = _vol;
         m.Open(_uri);
@@ -28,17 +30,18 @@ class MediaMP
     }
 
     /// <summary>
-    /// Each call adds another MediaEnded handler, so the track rewinds and replays whenever it
-    /// ends.
+    /// Sets the one MediaEnded handler k, so the track rewinds and replays whenever it ends.
     /// </summary>
     public void RoopPlayMP()
     {
-        m.MediaEnded += (object sender, EventArgs ea) =>
+        k = (object sender, EventArgs ea) =>
         {
             MediaPlayer mp = (MediaPlayer)sender;
             mp.Position = TimeSpan.Zero;  // 一番最初にに戻す
             mp.Play();
         };
+        m.MediaEnded -= k;
+        m.MediaEnded += k;
         m.Volume = _vol;
         m.Open(_uri);
         m.Play();

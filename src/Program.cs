@@ -146,6 +146,7 @@ class Program : Form
         // While dead, the back buffer is not redrawn and nothing is copied to the window.
         if (Map.HP <= 0)
         {
+            g.Dispose();
             return;
         }
 
@@ -161,6 +162,7 @@ class Program : Form
         {
             mBattle.Paint(g);
         }
+        g.Dispose();
 
         // 現在のPanelサイズと比率に合わせてDrawImageで描画する
         float ratio = Math.Min(ClientSize.Width/(float)WIDTH, ClientSize.Height/(float)HEIGHT);

@@ -245,7 +245,7 @@ class TimerProgram
 				if(mPlayerFlashNumber == 2)
 				{
 					Battle.PlayerTurn = true;//プレイヤーのターンにする
-					Battle.mEnemy[0].mExplosionImage = false;
+					Battle.mEnemy[KeyAction.EnemyArrayNumber].mExplosionImage = false;
 					mMarkAnime = true;//カーソルのアニメーションをOnにする
 				}
 			}

@@ -78,11 +78,14 @@ public class MapTests
         Program p = Game.OnMap();
         Map.CharaX = 20;
         Map.CharaY = 1;
+        // poison on the tile that the old screen row reads in the dungeon
+        MapResource.ObjeMap[1][11, 20] = 8;
 
         Game.Key(p, Keys.Up);
         Assert.Equal(1, Map.MapIdx);
         Assert.Equal(19, Map.CharaY);
         Assert.Equal(10, MapImage.Map_y);
+        Assert.Equal(100, Map.HP);
 
         Game.Key(p, Keys.Up);
         MapTimer.Battle_Flag = false;
