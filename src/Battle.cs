@@ -115,7 +115,7 @@ class Battle
                     mAct_Down();
                 }
                 // Every handled key, including unmapped ones, resets this timer counter.
-                TimerProgram.tm_Check0 = 0;
+                TimerProgram.tm_MarkAnime = 0;
             }
         }
     }

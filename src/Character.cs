@@ -154,7 +154,7 @@ class Character : IDraw
             }
         }
         TimerProgram.mPlayerFlashNumber = 0;
-        TimerProgram.tm_Check5 = -1;
+        TimerProgram.tm_PlayerFlash = -1;
         // HP・MP更新する
         Battle.mHPBar[0].BarHPupdate(Battle.mPlayer.mHP, Battle.mPlayer.mMP);    // プレイヤー
         // Only the first enemy's bar is refreshed here.

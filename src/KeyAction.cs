@@ -68,8 +68,8 @@ class KeyAction
         // プレイヤーの攻撃と見た目の変化をオンにする
         TimerProgram.mEnemyFlashNumber = 0;
         // These timer fields start the hit and flash animation for the player's attack.
-        TimerProgram.tm_Check2 = 1;
-        TimerProgram.tm_Check4 = -1;
+        TimerProgram.tm_PlayerAttack = 1;
+        TimerProgram.tm_EnemyFlash = -1;
         // メッセージログの変化を停止する
         MessageLog.mEnemyChoice = false;
         MessageLog.mSkillChoice = false;

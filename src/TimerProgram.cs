@@ -2,25 +2,25 @@ using System;
 using System.Windows.Forms;
 
 /// <summary>
-/// Battle animation state driven by one shared timer. Each tm_Check counter counts ticks while its
+/// Battle animation state driven by one shared timer. Each tm_ counter counts ticks while its
 /// gate condition (bottom of Timer_Tick) holds, and its step fires when the counter reaches a
 /// threshold, so thresholds are tick counts, not milliseconds.
 /// </summary>
 class TimerProgram
 {
     public static Random r = new Random();
-	public static int tm_Check0 = 0;
-	public static int tm_Check1 = 0;
-	public static int tm_Check2 = 0;
-	public static int tm_Check3 = 0;
+	public static int tm_MarkAnime = 0;
+	public static int tm_EnemyAttack = 0;
+	public static int tm_PlayerAttack = 0;
+	public static int tm_EnemyReturn = 0;
 	/// <summary>
 	/// Starting at 2 keeps the enemy and player flash counters idle until a hit resets them.
 	/// </summary>
-	public static int tm_Check4 = 2;
-	public static int tm_Check5 = 2;
-	public static int tm_Check6 = 0;
+	public static int tm_EnemyFlash = 2;
+	public static int tm_PlayerFlash = 2;
+	public static int tm_ReturnTitle = 0;
 
-	public static int MarkNunber = 0;
+	public static int MarkNumber = 0;
 	public static int mEnemyFlashNumber = 0;
 	public static int mPlayerFlashNumber = 0;
 	public static int mGiveDamage;
@@ -38,9 +38,9 @@ class TimerProgram
 	{
 		// Every 4 ticks the cursor blinks by toggling between an empty string and "▶" on whichever
 		// menu is active.
-		if(tm_Check0 == 4)
+		if(tm_MarkAnime == 4)
 		{
-			switch(MarkNunber)
+			switch(MarkNumber)
 			{
 				case 0:
 				if(MessageLog.mSkillChoice == false && MessageLog.mEnemyChoice == false)
@@ -55,7 +55,7 @@ class TimerProgram
 				{
 					MessageLog.mMark_EnemyChoice = "";
 				}
-				MarkNunber = 1;
+				MarkNumber = 1;
 				break;
 
 				case 1:
@@ -71,14 +71,14 @@ class TimerProgram
 				{
 					MessageLog.mMark_EnemyChoice = "▶";
 				}
-				MarkNunber = 0;
+				MarkNumber = 0;
 				break;
 			}
-			tm_Check0 = 0;
+			tm_MarkAnime = 0;
 		}
 
 		// The enemy acts 14 ticks after the player turn ends.
-		if(tm_Check1 == 14)//敵の攻撃アニメーション
+		if(tm_EnemyAttack == 14)//敵の攻撃アニメーション
 		{
 			if(Battle.mEnemy[KeyAction.EnemyArrayNumber].mHP > 0)//敵が生きてたら
 			{
@@ -125,10 +125,10 @@ class TimerProgram
 				Battle.EndTurn = true;//ターンを終わらせる
 			}
 			
-			tm_Check1 = 0;
+			tm_EnemyAttack = 0;
 		}
 
-		if(tm_Check2 == 1)//プレイヤーの攻撃アニメーション
+		if(tm_PlayerAttack == 1)//プレイヤーの攻撃アニメーション
 		{
 			// Two calls alternate: the first lunges right and up, the next moves back and ends the
 			// player attack.
@@ -146,20 +146,20 @@ class TimerProgram
 				mAttackAnime = false;//アニメーションの判定をOffに
 			}
 			
-			tm_Check2 = 0;
+			tm_PlayerAttack = 0;
 		}
 
-		if(tm_Check3 == 1)//敵の攻撃アニメーション
+		if(tm_EnemyReturn == 1)//敵の攻撃アニメーション
 		{
 				// Undoes the -80/+30 lunge applied in the enemy attack step.
 				Battle.mEnemy[KeyAction.EnemyArrayNumber].X += 80;//X座標を80
 				Battle.mEnemy[KeyAction.EnemyArrayNumber].Y += -30;//Y座標を-30
 				mAttackAnimeEnemy = false;//アニメーションの判定をOffに
 			
-			tm_Check3 = 0;
+			tm_EnemyReturn = 0;
 		}
 
-		if(tm_Check4 == 1)//敵の点滅アニメーション
+		if(tm_EnemyFlash == 1)//敵の点滅アニメーション
 		{
 			// mEnemyFlashNumber counts completed blink cycles; image_s 1 closes a cycle. When an
 			// enemy dies the loop keeps going past 2 for one more step.
@@ -217,7 +217,7 @@ class TimerProgram
 					mEnemyFlashNumber++;//ナンバーを足す
 				}
 
-				// Returns without resetting tm_Check4, so the counter is left at 1.
+				// Returns without resetting tm_EnemyFlash, so the counter is left at 1.
 				if(death && mEnemyFlashNumber == 3)
 				{
 					mEnemyFlashAnime = false;
@@ -225,10 +225,10 @@ class TimerProgram
 					return;
 				}
 			}
-			tm_Check4 = 0;
+			tm_EnemyFlash = 0;
 		}
 
-		if(tm_Check5 == 1)//プレイヤーの点滅アニメーション
+		if(tm_PlayerFlash == 1)//プレイヤーの点滅アニメーション
 		{
 			if(!mPlayerFlashAnime && mPlayerFlashNumber < 2)//0.8秒点滅させる
 			{
@@ -249,11 +249,11 @@ class TimerProgram
 					mMarkAnime = true;//カーソルのアニメーションをOnにする
 				}
 			}
-			tm_Check5 = 0;
+			tm_PlayerFlash = 0;
 		}
 
 		// About 30 ticks after mReturnTitle is set, the battle is torn down.
-		if(tm_Check6 == 30)//勝利か敗北時の画面移行
+		if(tm_ReturnTitle == 30)//勝利か敗北時の画面移行
 		{
 			Program.BattleMP.StopMP();
 			if(Result.Win || Result.Escape)
@@ -301,44 +301,44 @@ class TimerProgram
 
 			Program.BattleScene = false;//BattleSceneを戻す
 			mReturnTitle = false;//mReturnTitleを戻す
-			tm_Check6 = 0;
+			tm_ReturnTitle = 0;
 		}
 
 		if(mMarkAnime && !Battle.EndTurn)//カ－ソルのアニメーションの判定がON　かつ　ターンが終わってなかったら
 		{
-			tm_Check0 += 1;
+			tm_MarkAnime += 1;
 		}
 		
 		if(Battle.PlayerTurn == false && !Battle.EndTurn)//エネミーのターン判定がFalse　かつ　ターンが終わってなかったら
 		{
-			tm_Check1 += 1;
+			tm_EnemyAttack += 1;
 		}
 
 		if(Battle.PlayerAttack == true && !Battle.EndTurn)//プレイヤー攻撃の判定がTrue かつ　ターンが終わっていなかったら
 		{
-			tm_Check2 += 1;
+			tm_PlayerAttack += 1;
 		}
 
 		if(Battle.PlayerTurn == false && mAttackAnimeEnemy == true && !Battle.EndTurn)//エネミーのターン判定がFalseで、　敵の攻撃アニメーションのTrue　かつ　ターンが終わってなかったら
 		{
-			tm_Check3 += 1;
+			tm_EnemyReturn += 1;
 		}
 		
 		// Runs one step past 2 so the death branch can reach 3.
 		if(mEnemyFlashNumber <= 2 && !Battle.EndTurn)//敵の点滅アニメの回数が2回以下　かつ　ターンが終わってなかったら
 		{
-			tm_Check4 += 1;
+			tm_EnemyFlash += 1;
 		}
 
 		if(mPlayerFlashNumber < 2 && !Battle.EndTurn)//プレイヤーの点滅アニメの回数が2回でない　かつ　ターンが終わってなかったら
 		{
-			tm_Check5 += 1;
+			tm_PlayerFlash += 1;
 
 		}
 
 		if(mReturnTitle)//mReturnTitleがON
 		{
-			tm_Check6 += 1;
+			tm_ReturnTitle += 1;
 		}
     }
 }
