@@ -7,16 +7,16 @@ using System.IO;
 class EnemyGenerate
 {
     // 敵データ
-    private string data1_1;
-    private int data2_1, data2_2, data2_3;
-    private int data3_1, data3_2, data3_3;
+    private string name;
+    private int imgnum, off_x, off_y;
+    private int mhp, mmp, matk;
     private System.Random r = new Random();
-    public EnemyGenerate(int idx)
+    public EnemyGenerate(int count)
     {
-        Battle.mEnemy = new Character[idx];
+        Battle.mEnemy = new Character[count];
         // One extra slot, because index 0 is kept for the player's bar.
         Battle.mHPBar = new HPBar[Battle.mEnemy.Length + 1];
-        for (int i = 0; i < idx; i++)
+        for (int i = 0; i < count; i++)
         {
             //敵生成メソッド
             Generate(i);
@@ -25,9 +25,9 @@ class EnemyGenerate
     private void Generate(int i)
     {
         //敵の種類をランダムに決める（1～2）
-        int random_1 = r.Next(0, 2) + 1;
+        int kind = r.Next(0, 2) + 1;
         //Levelが高くなると強くなるように敵の数値を決める
-        int random_2 = r.Next(0, 4) + 1;
+        int lv = r.Next(0, 4) + 1;
         string path;
 
         // テキストファイル読み込み
@@ -37,32 +37,32 @@ class EnemyGenerate
         // few throws EndOfStreamException.
         using (BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open)))
         {
-            for (int j = 0; j < random_1; j++)
+            for (int j = 0; j < kind; j++)
             {
-                data1_1 = br.ReadString();
+                name = br.ReadString();
             }
         }
         //セーブ作成時に作った順番通りに読み込む
-        path = data1_1 + ".txt";
+        path = name + ".txt";
         using (BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open)))
         {
             // Read in the order written: image number, then the two size values passed as off_x
             // and off_y.
-            data2_1 = br.ReadInt32();
-            data2_2 = br.ReadInt32();
-            data2_3 = br.ReadInt32();
+            imgnum = br.ReadInt32();
+            off_x = br.ReadInt32();
+            off_y = br.ReadInt32();
         }
 
         // レベルごとの数値ファイルから数値を取得
-        path = data1_1 + "_ステータス.txt";
+        path = name + "_ステータス.txt";
         using (BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open)))
         {
-            for (int j = 0; j < random_2; j++)
+            for (int j = 0; j < lv; j++)
             {
                 // Stat order is max HP, max MP, attack.
-                data3_1 = br.ReadInt32();
-                data3_2 = br.ReadInt32();
-                data3_3 = br.ReadInt32();
+                mhp = br.ReadInt32();
+                mmp = br.ReadInt32();
+                matk = br.ReadInt32();
             }
         }
         //読み込んだ数値で敵とHPバーを作成する
@@ -70,12 +70,12 @@ class EnemyGenerate
         {
             // A single enemy is centred at x 615. Several are placed 150 apart from 465, for
             // example 465, 615, 765.
-            Battle.mEnemy[0] = new Character(data1_1, data2_1, random_2, data3_1, data3_2, data3_3, 615, 65, data2_2, data2_3, true);
+            Battle.mEnemy[0] = new Character(name, imgnum, lv, mhp, mmp, matk, 615, 65, off_x, off_y, true);
             Battle.mHPBar[1] = new HPBar(615, 50, Battle.mEnemy[0].mMHP, Battle.mEnemy[0].mHP, Battle.mEnemy[0].mMMP, Battle.mEnemy[0].mMP);
         }
         else
         {
-            Battle.mEnemy[i] = new Character(data1_1, data2_1, random_2, data3_1, data3_2, data3_3, i * 150 + 465, 65, data2_2, data2_3, true);
+            Battle.mEnemy[i] = new Character(name, imgnum, lv, mhp, mmp, matk, i * 150 + 465, 65, off_x, off_y, true);
             Battle.mHPBar[i + 1] = new HPBar(i * 150 + 465, 50, Battle.mEnemy[i].mMHP, Battle.mEnemy[i].mHP, Battle.mEnemy[i].mMMP, Battle.mEnemy[i].mMP);
         }
     }
