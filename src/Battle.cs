@@ -74,7 +74,7 @@ class Battle
             //敵の数をランダムに決める（1～3）
             int random = r.Next(0, 3) + 1;
             // EnemyGenerateのコンストラクタで敵を作成（引数は敵の数）
-            EnemyGenerate eg = new EnemyGenerate(random);
+            new EnemyGenerate(random);
             //HPバー作成（プレイヤー）
             mHPBar[0] = new HPBar(180, 150, mPlayer.mMHP, mPlayer.mHP, mPlayer.mMMP, mPlayer.mMP);
             //背景とキャラを描画する順番を変更

@@ -129,7 +129,7 @@ class Character : IDraw
         {
             // A defended hit is halved by integer division: 25 becomes 12. Defense ends after two
             // hits taken.
-            mHP -= (int)(_damage / 2);
+            mHP -= _damage / 2;
             DefenseTurn++;
             if (DefenseTurn == 2)
             {

@@ -352,8 +352,7 @@ class StatusBar : IDraw
     public StatusBar(int hp, int mhp)//イベント
     {
         HPBar_X = 238;
-        Bitmap bm = new Bitmap("Flame.png");
-        Flame_BM = bm;
+        Flame_BM = new Bitmap("Flame.png");
 
         MHP = mhp;
         HP = hp;
@@ -425,13 +424,12 @@ class StatusBar : IDraw
         g.DrawImage(Flame_BM, x, y);
         g.FillPolygon(sbHP, point);
 
-        string word1 = name;
         string word2 = HP.ToString();
         string word3 = "/";
         string word4 = MHP.ToString();
         string word5 = "Lv:" + lv;
 
-        SizeF s1 = g.MeasureString(word1, f10);
+        SizeF s1 = g.MeasureString(name, f10);
         SizeF s2 = g.MeasureString(word2, f10);
         SizeF s3 = g.MeasureString(word3, f10);
         SizeF s4 = g.MeasureString(word4, f10);

@@ -59,7 +59,7 @@ class Program : Form
             if (ProgramTimer.DeathFlag == false)
             {
                 ProgramTimer.DeathFlag = true;
-                MapMP[(int)Map.MapIdx].StopMP();
+                MapMP[Map.MapIdx].StopMP();
             }
 
             ProgramTimer.Timer_Tick();

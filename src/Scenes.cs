@@ -31,7 +31,7 @@ class MapTimer
 
             //敵生成
             int n = r.Next(0, 3) + 1;
-            EnemyGenerate eg = new EnemyGenerate(n);
+            new EnemyGenerate(n);
             // The bar is built from the battle player's old HP, so it is refreshed below once the
             // map HP has been copied in.
             Battle.mHPBar[0] = new HPBar(180, 150, Battle.mPlayer.mMHP, Battle.mPlayer.mHP, Battle.mPlayer.mMMP, Battle.mPlayer.mMP);
@@ -121,8 +121,7 @@ class MenuCommand : IDraw
         p.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
         // The file is loaded by a relative path, so it depends on the working directory. The
         // Bitmap constructor throws if the file is missing.
-        Bitmap c = new Bitmap("charaIcon.png");
-        Icon_BM = c;
+        Icon_BM = new Bitmap("charaIcon.png");
 
         //現時点でのスキルのみListに入れる
         GetSkillList = new CommandList[SkillList.SkillNumberList.Length];
@@ -174,7 +173,6 @@ class MenuCommand : IDraw
         g.FillRectangle(sbBlue, 485, 150, 330, 20);
 
         SizeF fsize = g.MeasureString(Map.HP.ToString() + " / " + Map.MHP.ToString(), f12);
-        SizeF fsize2 = g.MeasureString("100 / 100", f12);
         // 12 is half the 25 px bar height, so the text is roughly centred in the bar vertically.
         g.DrawString(Map.HP.ToString() + " / " + Map.MHP.ToString(), f12,  sbWhite, 700, 125 + ((12 - fsize.Height / 2f)));
         g.DrawString("100 / 100", f12, sbWhite, 700, 150 + ((12 - fsize.Height / 2f)));
@@ -257,7 +255,7 @@ class Title
         Program.MapScene = true;
 
         // This starts the music for the current map as the scene switches.
-        Program.MapMP[(int)Map.MapIdx].RoopPlayMP();
+        Program.MapMP[Map.MapIdx].RoopPlayMP();
     }
     public void Paint(Graphics g)
     {

@@ -258,7 +258,7 @@ class TimerProgram
 			Program.BattleMP.StopMP();
 			if(Result.Win || Result.Escape)
 			{
-				Program.MapMP[(int)Map.MapIdx].RoopPlayMP();
+				Program.MapMP[Map.MapIdx].RoopPlayMP();
 				Program.MapScene = true;//マップの画面にする
 				Result.Win = false;//リザルトの勝利判定をオフにする
 				Result.Escape = false;
