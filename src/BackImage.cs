@@ -6,7 +6,7 @@ class BackImage : IDraw
 
     public void draw(Graphics g)
     {
-        // Fills a fixed 900x600 area whatever the image size.
-        g.DrawImage(bm, 0, 0, 900, 600);
+        // Fills the whole screen whatever the image size.
+        g.DrawImage(bm, 0, 0, Program.WIDTH, Program.HEIGHT);
     }
 }

@@ -325,7 +325,7 @@ class Battle_Flag_Flash_Anime : IDraw
     {
         if(MapTimer.Battle_Flag_Flash)
         {
-            g.FillRectangle(sbWhite, 0, 0, 900, 600);
+            g.FillRectangle(sbWhite, 0, 0, Program.WIDTH, Program.HEIGHT);
         }
     }
 }

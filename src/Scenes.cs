@@ -272,11 +272,10 @@ class TitleImage : IDraw
     Font f = new Font("Yu Gothic UI", 20);
     public void draw(Graphics g)
     {
-        g.FillRectangle(sbWhite, 0, 0, 900, 600);
+        g.FillRectangle(sbWhite, 0, 0, Program.WIDTH, Program.HEIGHT);
         string str = "ゲームを開始するにはキーを押してください";
         SizeF fsize = g.MeasureString(str, f);
-        // 450 and 300 are the centre of the 900x600 area filled above.
-        g.DrawString(str, f, sbBlack, 450 - fsize.Width / 2, 300 - fsize.Height / 2);
+        g.DrawString(str, f, sbBlack, Program.WIDTH / 2 - fsize.Width / 2, Program.HEIGHT / 2 - fsize.Height / 2);
     }
 }
 interface IDraw
