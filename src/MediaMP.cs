@@ -7,7 +7,7 @@ class MediaMP
 {
     private Uri _uri;
     private double _vol;
-    private static EventHandler k;
+    private static EventHandler _loopHandler;
     private MediaPlayer m = new MediaPlayer();
 
     /// <summary>
@@ -21,7 +21,7 @@ class MediaMP
     public void PlayMP()
     {
         // Plain play takes off the looping handler that RoopPlayMP may have set.
-        m.MediaEnded -= k;
+        m.MediaEnded -= _loopHandler;
         // Volume and source are set again on every play, so the same player can be restarted.
         m.Volume = _vol;
         m.Open(_uri);
@@ -30,18 +30,19 @@ class MediaMP
     }
 
     /// <summary>
-    /// Sets the one MediaEnded handler k, so the track rewinds and replays whenever it ends.
+    /// Sets the one MediaEnded handler, _loopHandler, so the track rewinds and replays whenever it
+    /// ends.
     /// </summary>
     public void RoopPlayMP()
     {
-        k = (object sender, EventArgs ea) =>
+        _loopHandler = (object sender, EventArgs ea) =>
         {
             MediaPlayer mp = (MediaPlayer)sender;
             mp.Position = TimeSpan.Zero;  // 一番最初にに戻す
             mp.Play();
         };
-        m.MediaEnded -= k;
-        m.MediaEnded += k;
+        m.MediaEnded -= _loopHandler;
+        m.MediaEnded += _loopHandler;
         m.Volume = _vol;
         m.Open(_uri);
         m.Play();
