@@ -14,7 +14,7 @@ class Character : IDraw
     public int mAtk;
     public int State = 0;
 
-    private Bitmap BM = new Bitmap("explosion_0.png");
+    private Bitmap Explosion_BM = new Bitmap("explosion_0.png");
     private Bitmap[] Chara_BM = new Bitmap[]{
         new Bitmap("enemy_0.png"),
         new Bitmap("enemy_1.png"),
@@ -170,7 +170,7 @@ class Character : IDraw
             {
                 // The explosion image is drawn larger than the character and offset up and left
                 // from its position.
-                g.DrawImage(BM, X - 500, Y - 200, 800, 700);
+                g.DrawImage(Explosion_BM, X - 500, Y - 200, 800, 700);
             }
         }
     }
