@@ -140,9 +140,9 @@ class MessageLog : IDraw
 
                     // MPの消費量描画
                     string mp = SkillList.SkillNumberList[i].PullMP.ToString() + "/" + Battle.mPlayer.mMP.ToString();
-                    SizeF messuresize = g.MeasureString(mp, f[0]);
+                    SizeF measuresize = g.MeasureString(mp, f[0]);
                     // Right-aligned to x 620 by subtracting the measured text width.
-                    g.DrawString(mp, f[0], sbWhite, 620 - messuresize.Width, i * 30 + 295);
+                    g.DrawString(mp, f[0], sbWhite, 620 - measuresize.Width, i * 30 + 295);
                 }
                 // 戻る
                 g.DrawString("　やめる", f[1], sbWhite, 240, (SkillList.SkillNumberList.Length)* 30 + 290);
